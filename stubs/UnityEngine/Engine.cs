@@ -70,7 +70,6 @@ namespace UnityEngine
             foreach (var d in destroys.Where(d => d.due <= now).ToList())
             {
                 destroys.Remove(d);
-                d.obj.destroyed = true;
                 Objects.Remove(d.obj);
                 Components.RemoveAll(c => c.gameObject == d.obj);
                 Routines.RemoveAll(r => r.Owner.gameObject == d.obj);
@@ -82,7 +81,7 @@ namespace UnityEngine
         }
 
         internal static IEnumerable<BoxCollider> Boxes() =>
-            Components.OfType<BoxCollider>().Where(b => b.enabled && b.gameObject.activeSelf && !b.gameObject.destroyed);
+            Components.OfType<BoxCollider>().Where(b => b.enabled && b.gameObject.activeSelf);
 
         internal static void Destroy(GameObject obj, float t) => destroys.Add((obj, now + (long)Math.Round(t * 1000)));
 

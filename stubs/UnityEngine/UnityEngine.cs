@@ -17,7 +17,6 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new();
-        internal bool destroyed;
         public string tag = "Untagged";
         public bool activeSelf { get; private set; } = true;
         public Transform transform { get; }
