@@ -63,9 +63,10 @@ public partial class Game
     static bool Click(string method)
     {
         var flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
-        var script = Shown<MonoBehaviour>().FirstOrDefault(s => s.GetType().GetMethod(method, flags, Type.EmptyTypes) != null);
-        script?.GetType().GetMethod(method, flags, Type.EmptyTypes).Invoke(script, null);
-        return script != null;
+        var (script, found) = Shown<MonoBehaviour>().Select(s => (s, s.GetType().GetMethod(method, flags, Type.EmptyTypes)))
+            .FirstOrDefault(pair => pair.Item2 != null);
+        found?.Invoke(script, null);
+        return found != null;
     }
 
     static bool Slide(float value)
