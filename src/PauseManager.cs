@@ -118,7 +118,8 @@ public class PauseManager : MonoBehaviour {
 
     public void OnHomeButton()
     {
-        // The XR device is dropped before returning to menu scene 0.
+        // Returning to menu scene 0 forces normal mode and drops the XR device.
+        MainMenu.Mode = 0;//Normal Mode
         XRSettings.LoadDeviceByName("None");
         SceneManager.LoadScene(0);
     }

@@ -236,8 +236,9 @@ public class JobTests
         Play(mode: 1);
         Assert.Contains("XR device None\nscene 0 loaded", Do("key escape"));
         Assert.Equal(0f, MainMenu.Mode);
-        Play();
+        Play(mode: 1);
         Assert.Contains("XR device None\nscene 0 loaded", Do("click OnHomeButton"));
+        Assert.Equal(0f, MainMenu.Mode);
     }
 
     [Fact]
