@@ -107,7 +107,7 @@ public class RayObject : MonoBehaviour {
                 door7.SetActive(true);
                 hit.collider.gameObject.GetComponent<BoxCollider>().enabled = false;
                 hit.collider.gameObject.GetComponent<AudioSource>().Stop();
-                Telephone2.gameObject.GetComponent<AudioSource>().Play();
+                Telephone2.GetComponent<AudioSource>().Play();
             }
 
 

@@ -49,8 +49,8 @@ public class TaskManager : MonoBehaviour {
             Task1.SetActive(false);
             Task2.SetActive(false);
             Task3.SetActive(true);
-            Player1.transform.position = new Vector3(16, 2.2f, -2);
-            Player2.transform.position = new Vector3(16, 2.2f, -2);
+            Player1.position = new Vector3(16, 2.2f, -2);
+            Player2.position = new Vector3(16, 2.2f, -2);
         }
         if (PlayerPrefs.GetInt("TaskCompleted") == 3)
         {
@@ -58,8 +58,8 @@ public class TaskManager : MonoBehaviour {
             Task2.SetActive(false);
             Task3.SetActive(false);
             Task4.SetActive(true);
-            Player1.transform.position = new Vector3(18, -4, -10);
-            Player2.transform.position = new Vector3(18, -4, -10);
+            Player1.position = new Vector3(18, -4, -10);
+            Player2.position = new Vector3(18, -4, -10);
         }
         if (PlayerPrefs.GetInt("TaskCompleted") == 4)
         {
@@ -68,8 +68,8 @@ public class TaskManager : MonoBehaviour {
             Task3.SetActive(false);
             Task4.SetActive(false);
             Task5.SetActive(true);
-            Player1.transform.position = new Vector3(8, 2.2f, -2);
-            Player2.transform.position = new Vector3(8, 2.2f, -2);
+            Player1.position = new Vector3(8, 2.2f, -2);
+            Player2.position = new Vector3(8, 2.2f, -2);
         }
         if (PlayerPrefs.GetInt("TaskCompleted") == 5)
         {
@@ -79,8 +79,8 @@ public class TaskManager : MonoBehaviour {
             Task4.SetActive(false);
             Task5.SetActive(false);
             Task6.SetActive(true);
-            Player1.transform.position = new Vector3(5, -4, -16);
-            Player2.transform.position = new Vector3(5, -4, -16);
+            Player1.position = new Vector3(5, -4, -16);
+            Player2.position = new Vector3(5, -4, -16);
         }
 
     }

@@ -28,7 +28,7 @@ public class Trigger_1 : MonoBehaviour {
 
             if (Opn == false)//door closed
             {
-                door.GetComponent<Animator>().SetBool("Open", true);
+                door.SetBool("Open", true);
             
                 gameObject.GetComponent<AudioSource>().PlayOneShot(doorOpen);
                 Destroy(gameObject, 4f);
@@ -37,8 +37,8 @@ public class Trigger_1 : MonoBehaviour {
             {
                 if (Opn == true)//opened door
                 {
-                    door.GetComponent<Animator>().SetTrigger("Shut");
-                    door.GetComponent<Animator>().SetBool("Open", false);
+                    door.SetTrigger("Shut");
+                    door.SetBool("Open", false);
                     
                     gameObject.GetComponent<AudioSource>().PlayOneShot(doorShut);                
                 }
@@ -53,7 +53,7 @@ public class Trigger_1 : MonoBehaviour {
     /// </summary>
     public void PhotoPicked()
     {
-        door.GetComponent<Animator>().SetBool("Open", true);
+        door.SetBool("Open", true);
         gameObject.GetComponent<AudioSource>().PlayOneShot(doorOpen);
         TaskManager.TaskMan.task1done();
         Destroy(gameObject, 4f);
