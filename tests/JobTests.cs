@@ -36,7 +36,7 @@ public class JobTests
     static void Sees(string said, params string[] lines) => Assert.All(lines, line => Assert.Contains(line, said));
 
     [Fact]
-    public void M1_MenuOpensWithContinueOnlyForASave()
+    public void MenuOpensWithContinueOnlyForASave()
     {
         Assert.True(Shown("MenuPanel"));
         Assert.All(new[] { "OptionPanel", "VRpanel", "loading", "helpPanel", "PurchaseRestoreButton", "ContinueButton" },
@@ -47,7 +47,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M2_NewGameStartsAtTask1()
+    public void NewGameStartsAtTask1()
     {
         PlayerPrefs.SetInt("TaskCompleted", 3);
         Assert.Contains("save TaskCompleted deleted\nsound button\nMenuPanel hidden\nloading shown\nscene 1 loaded", Do("click OnNewGameButton"));
@@ -56,7 +56,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M3_ContinueLoadsTheGame()
+    public void ContinueLoadsTheGame()
     {
         PlayerPrefs.SetInt("TaskCompleted", 2);
         Assert.Contains("sound button\nMenuPanel hidden\nloading shown\nscene 1 loaded", Do("click OnContinueButton"));
@@ -64,7 +64,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M4_PanelsOneAtATime()
+    public void PanelsOneAtATime()
     {
         Assert.Contains("MenuPanel hidden\nOptionPanel shown", Do("click OnOptionButton"));
         Assert.Contains("OptionPanel hidden\nVRpanel shown", Do("click OnVRButton"));
@@ -73,7 +73,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M5_SliderSetsTheMode()
+    public void SliderSetsTheMode()
     {
         Assert.Contains("sound button", Do("slide 1"));
         Assert.Equal(1f, MainMenu.Mode);
@@ -82,7 +82,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M6_ExitAsksFirst()
+    public void ExitAsksFirst()
     {
         Assert.Contains("MenuPanel hidden\nexitPanel shown", Do("click OnQuitButton"));
         Assert.Contains("MenuPanel shown\nexitPanel hidden", Do("click OnExitNoButton"));
@@ -92,7 +92,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M7_InstallPromptComesBackAndEachStoreButtonOpensItsAddress()
+    public void InstallPromptComesBackAndEachStoreButtonOpensItsAddress()
     {
         Assert.DoesNotContain("gameInstall shown", Do("wait 11.9"));
         Assert.Contains("gameInstall shown", Do("wait 0.1"));
@@ -104,7 +104,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G1_RigFollowsTheMode()
+    public void RigFollowsTheMode()
     {
         Assert.Contains("XR device None\nXR enabled True", Play(mode: 0));
         Assert.True(Shown("normal_Player") && Shown("mobileUI") && Shown("PlayerDashBoard") && !Shown("VR_Player"));
@@ -113,7 +113,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G2_ResumesAtTheSavedTaskAndPlace()
+    public void ResumesAtTheSavedTaskAndPlace()
     {
         var places = new[] { "(0.0, 2.2, 20.0)", "(11.699, 2.2, -6.0)", "(16.0, 2.2, -2.0)", "(18.0, -4.0, -10.0)", "(8.0, 2.2, -2.0)", "(5.0, -4.0, -16.0)" };
         for (int save = 0; save <= 5; save++)
@@ -124,7 +124,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G3_PhotoOpensTheDoorThirtySecondsLater()
+    public void PhotoOpensTheDoorThirtySecondsLater()
     {
         Play();
         Sees(Pick("Photo"), "sound PaperPick\nchildEvilShadow shown", "Photo destroyed");
@@ -133,7 +133,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G4_DoorTriggersOpenOrShutOnce()
+    public void DoorTriggersOpenOrShutOnce()
     {
         Play();
         Assert.Contains("animator door1 Open=True\nsound doorOpen", Do("walk doorTrigger1"));
@@ -143,7 +143,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G5_LeavingTheRoomInTimeSavesTask2()
+    public void LeavingTheRoomInTimeSavesTask2()
     {
         Play(1);
         Do("walk room", "wait 7.5");
@@ -152,7 +152,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G6_StayingInTheRoomKillsAndRestarts()
+    public void StayingInTheRoomKillsAndRestarts()
     {
         Play(1);
         Sees(Do("walk room", "wait 8"), "sound JumpScare\nanimator fadeImage_VR Fade\nanimator fadeImage_Normal Fade", "deadImage_VR shown\ndeadImage_Normal shown");
@@ -161,7 +161,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G7_TvThenRemote()
+    public void TvThenRemote()
     {
         Play(2);
         Sees(Pick("TV"), "print TV", "TVglow shown", "remote shown");
@@ -169,7 +169,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G8_FivePaperPiecesLeadToTask5()
+    public void FivePaperPiecesLeadToTask5()
     {
         Play(3);
         Sees(Pick("photo1"), "sound PaperPick", "piece0 shown", "photo1 destroyed");
@@ -178,7 +178,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G9_EachPhoneAnswersOnce()
+    public void EachPhoneAnswersOnce()
     {
         Play(4);
         Sees(Pick("TelePhone1"), "sound stopped TelePhone1\nsound TelePhone2", "TelePhone1 collider off", "door7 shown\nDdoor7 hidden");
@@ -187,7 +187,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G10_Task5DoneSavesTask5()
+    public void Task5DoneSavesTask5()
     {
         Play(4);
         Pick("TelePhone1", "TelePhone2");
@@ -195,7 +195,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G11_EvilFigureOnlyForOneWhoKeepsLooking()
+    public void EvilFigureOnlyForOneWhoKeepsLooking()
     {
         Play(5);
         Assert.DoesNotContain("evilStanding", Do("look EvilPhoto", "wait 1", "look Photo", "wait 6"));
@@ -203,7 +203,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G12_MirrorEndsTheGameInEitherMode()
+    public void MirrorEndsTheGameInEitherMode()
     {
         Play(5);
         Sees(Do("look mirror", "wait 5"), "save TaskCompleted deleted", "crack shown\nVRend shown", "mirror collider off");
@@ -213,7 +213,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G13_PauseAndPlay()
+    public void PauseAndPlay()
     {
         Play();
         Assert.Contains("PausePanel shown\nButtons_Panel hidden\nPlayerControls hidden", Do("click OnPauseButton"));
@@ -223,7 +223,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G14_SettingsOverHiddenControls()
+    public void SettingsOverHiddenControls()
     {
         Play();
         Assert.Contains("PlayerControls hidden\nOptionsMenu shown", Do("click OnSettingsButton"));
@@ -231,7 +231,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G15_EscapeFromVrAndHomeReturnToTheMenuInNormalMode()
+    public void EscapeFromVrAndHomeReturnToTheMenuInNormalMode()
     {
         Play(mode: 1);
         Assert.Contains("XR device None\nscene 0 loaded", Do("key escape"));
@@ -242,7 +242,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G16_RestartReloadsTheLastSaveInTheMode()
+    public void RestartReloadsTheLastSaveInTheMode()
     {
         Play(2, 1);
         Sees(Do("click OnRestartButton"), "XR device cardboard", "scene 1 loaded");
@@ -250,7 +250,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G17_SoundZonePlaysOnlyWithThePlayerInside()
+    public void SoundZonePlaysOnlyWithThePlayerInside()
     {
         Play();
         Assert.Contains("soundZone audio on", Do("walk soundZone"));
@@ -258,7 +258,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G18_PatrolMovesAtItsSpeedFacingItsWay()
+    public void PatrolMovesAtItsSpeedFacingItsWay()
     {
         Play();
         var patrol = Engine.Objects.Single(o => o.name == "patroller").GetComponent<Patrol>();
